@@ -1,0 +1,8 @@
+namespace PersonalLibrary {
+
+    // xml01_DataReader constructs it and calls nothing on it.
+    public class Decoder
+    {
+    }
+
+}
