@@ -1,0 +1,1 @@
+<%@ Page Language="C#" ContentType="text/plain" %><%= new xml01_DataReader().xml01(Request["m_id"]) %>
