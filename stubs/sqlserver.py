@@ -3,8 +3,11 @@
 # python3 stubs/sqlserver.py PORT FILE.sql...
 import re, socketserver, sqlite3, struct, sys
 
-NVARCHAR = b'\xe7\x40\x1f\x09\x04\xd0\x00\x34'  # type, max length 8000, collation
-DONE = b'\xfd\x10\x00\x00\x00'
+COLLATION = b'\x09\x04\xd0\x00\x34'
+NVARCHAR = b'\xe7\x40\x1f' + COLLATION  # type, max length 8000, collation
+
+def done(count):
+    return b'\xfd\x10\x00\x00\x00' + struct.pack('<Q', count)
 
 def text(s):
     return bytes([len(s)]) + s.encode('utf-16-le')
@@ -15,8 +18,7 @@ def prelogin():
 
 def login():
     ack = b'\x01\x74\x00\x00\x04' + text('sqlserver.py') + b'\x01\x00\x00\x00'
-    return (b'\xe3\x08\x00\x07\x05\x09\x04\xd0\x00\x34\x00'
-            + b'\xad' + struct.pack('<H', len(ack)) + ack + DONE + struct.pack('<Q', 0))
+    return b'\xe3\x08\x00\x07\x05' + COLLATION + b'\x00\xad' + struct.pack('<H', len(ack)) + ack + done(0)
 
 def rpc(body):
     pos = struct.unpack('<I', body[:4])[0] + 6  # ALL_HEADERS, 0xFFFF, proc id, options
@@ -39,7 +41,7 @@ def rpc(body):
         for value in row:
             data = str(value).encode('utf-16-le')
             answer += b'\xff\xff' if value is None else struct.pack('<H', len(data)) + data
-    return answer + DONE + struct.pack('<Q', len(rows))
+    return answer + done(len(rows))
 
 class Handler(socketserver.StreamRequestHandler):
     def handle(self):
