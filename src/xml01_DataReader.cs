@@ -51,47 +51,53 @@ public class xml01_DataReader {
                cmdSql+=" where a.PersonID = @PersonID Order by 1 Desc";
 
                conn.Open();
-        SqlCommand cmd = new SqlCommand(cmdSql, conn);
-        // A null id is sent as an empty string, which matches no PersonID and yields the
-        // placeholder.
-        cmd.Parameters.AddWithValue("@PersonID", m_id ?? "");
-        SqlDataReader rdr = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection); //關閉 DataReader 物件時自動關閉資料庫連接
+        SqlDataReader rdr = null;
+        try
+        {
+            SqlCommand cmd = new SqlCommand(cmdSql, conn);
+            // A null id is sent as an empty string, which matches no PersonID and yields the
+            // placeholder.
+            cmd.Parameters.AddWithValue("@PersonID", m_id ?? "");
+            rdr = cmd.ExecuteReader(System.Data.CommandBehavior.CloseConnection); //關閉 DataReader 物件時自動關閉資料庫連接
         
-        // Read is called before HasRows is checked; HasRows only says the result set is non-empty,
-        // and with top 1 that means the single row is now current.
-        rdr.Read();
-        if (rdr.HasRows) //如果有找到資料
-        {
-            fc_status = "";
-            fc_save = Convert.ToInt16(rdr["fc_save"]);
-            excuseClsName = Convert.ToString(rdr["ExcuseClsName"]).Trim();
-            mgName = Convert.ToString(rdr["mg_name"]).Trim();
-            personId = Convert.ToString(rdr["PersonID"]);
-            beginDate = Convert.ToString(rdr["BeginDate"]);
-            beginTime = Convert.ToString(rdr["BeginTime"]);
-            endDate = Convert.ToString(rdr["EndDate"]);
-            endTime = Convert.ToString(rdr["EndTime"]);
-
-            fc_status =  excuseClsName + " ";
-            // An fc_save value other than 0, 1 or 2 leaves only the leave type and a trailing
-            // space.
-            switch(fc_save)
+            // Read is called before HasRows is checked; HasRows only says the result set is non-empty,
+            // and with top 1 that means the single row is now current.
+            rdr.Read();
+            if (rdr.HasRows) //如果有找到資料
             {
-                case  0 : fc_status+="尚未簽核"; break;
-                case  1 : fc_status+="二級ok"; break;
-                case  2 : fc_status+="准假"; break;
+                fc_status = "";
+                fc_save = Convert.ToInt16(rdr["fc_save"]);
+                excuseClsName = Convert.ToString(rdr["ExcuseClsName"]).Trim();
+                mgName = Convert.ToString(rdr["mg_name"]).Trim();
+                personId = Convert.ToString(rdr["PersonID"]);
+                beginDate = Convert.ToString(rdr["BeginDate"]);
+                beginTime = Convert.ToString(rdr["BeginTime"]);
+                endDate = Convert.ToString(rdr["EndDate"]);
+                endTime = Convert.ToString(rdr["EndTime"]);
+
+                fc_status =  excuseClsName + " ";
+                // An fc_save value other than 0, 1 or 2 leaves only the leave type and a trailing
+                // space.
+                switch(fc_save)
+                {
+                    case  0 : fc_status+="尚未簽核"; break;
+                    case  1 : fc_status+="二級ok"; break;
+                    case  2 : fc_status+="准假"; break;
+                }
+
             }
-
+            else
+            {
+                personId = m_id;
+                mgName ="無假單資料...";
+            }
         }
-        else
+        finally
         {
-            personId = m_id;
-            mgName ="無假單資料...";
+            //關閉連線
+            if (rdr != null) rdr.Close();
+            conn.Close();
         }
-
-        //關閉連線
-        rdr.Close();
-        conn.Close();
 
         // The output is eight fields, each followed by tab and newline, in fixed order; the last
         // two are always "*". Example with no request:
