@@ -99,7 +99,7 @@ public class xml01_DataReader {
             conn.Close();
         }
 
-        // The output is eight fields, each followed by tab and newline, in fixed order; the last
+        // The output is nine fields, separated by tab and newline, in fixed order; the last
         // two are always "*". Example with no request:
         // "X\t\n無假單資料...\t\n*\t\n*\t\n*\t\n*\t\n*\t\n*\t\n*" style.
         result = personId + "\t\n" + mgName + "\t\n" + beginDate + "\t\n" + beginTime;
